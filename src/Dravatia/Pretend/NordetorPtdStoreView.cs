@@ -1,7 +1,6 @@
 using Norvelix.Core;
 using Norvelix.Locale;
 using Norvelix.Monetization;
-using Norvelix.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

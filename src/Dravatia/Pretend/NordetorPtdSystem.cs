@@ -15,7 +15,7 @@ using KidozSDK;
 
 namespace Dravatia.Pretend
 {
-    public class NordetorPtdSystem : PtdSystem, IObserver<PostPurchaseSuccessEv>
+    public class NordetorPtdSystem : PtdSystem, Norvelix.Generic.IObserver<PostPurchaseSuccessEv>
     {
         AdSystem m_adsSystem;
         AdInterstitialManager m_interstitialManager;
@@ -223,7 +223,7 @@ namespace Dravatia.Pretend
         {
             get { return m_sfxManager.Volume > 0f; }
             // Any volume is replaced by 0 or 1.
-            set { m_sfxManager.Volume = (!value) ? 0f : 1f; }
+            set { m_sfxManager.Volume = m_ptdPersister.SoundVolume = (!value) ? 0f : 1f; }
         }
 
         public bool ShouldShowAds()
