@@ -134,7 +134,7 @@ namespace UnityEngine
     }
 
     public class PropertyAttribute : Attribute { }
-    public class HeaderAttribute(string header) : PropertyAttribute { public string header = header; }
+    public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
 
     public class AndroidJavaObject(string name)
     {
