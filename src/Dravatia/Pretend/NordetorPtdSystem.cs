@@ -58,7 +58,7 @@ namespace Dravatia.Pretend
         public List<LockedStoreData> m_lockScenesProducts = new List<LockedStoreData>();
 
         StoreManager m_store;
-        NordetorPtdStoreView m_storeVIew;
+        NordetorPtdStoreView m_storeView;
         
         [Header("ADS")]
         [ConditionalHide("m_iapOn", true)]
@@ -75,7 +75,7 @@ namespace Dravatia.Pretend
             m_store.Messenger.AddObserver(this);
             // The view must be a NordetorPtdStoreView. Otherwise this is null and every
             // locked-scene popup throws.
-            m_storeVIew = m_store.View as NordetorPtdStoreView;
+            m_storeView = m_store.View as NordetorPtdStoreView;
 
             // ADS 处理
             m_adsSystem = gameEngine.GetSystem<AdSystem>();
@@ -197,7 +197,7 @@ namespace Dravatia.Pretend
                     if (!m_ptdPersister.ProductExists(m_lockScenesProducts[i].ProductData.m_id))
                     {
                         print(m_lockScenesProducts[i].ProductData.m_id);
-                        m_storeVIew.Show(m_lockScenesProducts[i]);
+                        m_storeView.Show(m_lockScenesProducts[i]);
                         return false;
                     }
                 }
@@ -240,7 +240,7 @@ namespace Dravatia.Pretend
         {
             // This needs at least one locked-scene entry, and the first one is the remove-ads
             // product.
-            m_storeVIew.Show(m_lockScenesProducts[0]);
+            m_storeView.Show(m_lockScenesProducts[0]);
         }
 
         public void Start()
@@ -255,7 +255,7 @@ namespace Dravatia.Pretend
             m_ptdPersister.AdsRemoved = true;
 
             // 隐藏解锁广告
-            m_storeVIew.ShowStoreView(false);
+            m_storeView.ShowStoreView(false);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Norvelix.Pretend
         private Vector2 m_originPos;
         private float m_originRotation;
         private PtdObject m_originParent;
-        private Transform m_originTrasformParent;
+        private Transform m_originTransformParent;
 
         public bool IsReleased { get; private set; }
 
@@ -31,7 +31,7 @@ namespace Norvelix.Pretend
             RectTransform root = m_item.RootTransform;
             m_originPos = root.Pos();
             m_originRotation = root.Rotation();
-            m_originTrasformParent = root.parent;   //放回拖拽站的父控件中
+            m_originTransformParent = root.parent;   //放回拖拽站的父控件中
 
             m_originParent = m_item.Parent;  //存储originParent   因为父节点的固有属性不便于修改和获取 所以把这种属性独立出来做成可以自定义的属性
         }
@@ -53,7 +53,7 @@ namespace Norvelix.Pretend
             RectTransform root = m_item.RootTransform;
             // Reparent first: SetParent keeps world placement by default, so the stored pose must
             // be applied afterwards.
-            root.SetParent(m_originTrasformParent);//设置父控件
+            root.SetParent(m_originTransformParent);//设置父控件
             root.SetPos(m_originPos);
             root.SetRotation(m_originRotation);
             // Scale is never recorded, so it always resets to one.
