@@ -119,12 +119,11 @@ namespace Dravatia.Pretend
 
                 if (ShouldShowAds())
                 {
-                    AdInterstitialManager inter = gameEngine.GetSystem<AdSystem>().GetManager<AdInterstitialManager>();
                     // Networks are added only on first init, so later starts register no
                     // duplicates.
-                    if (!inter.HasInitialized)
+                    if (!m_interstitialManager.HasInitialized)
                     {
-                        inter.Init(m_interstitialInterval);
+                        m_interstitialManager.Init(m_interstitialInterval);
                         if (m_kidozData.m_shouldLoad)
                         {
                             Kidoz.Create();
@@ -134,28 +133,28 @@ namespace Dravatia.Pretend
                             {
                                 Kidoz.loadBanner(true, Kidoz.BANNER_POSITION.TOP);
                             };
-                            inter.Add(new KidozInterstitial(m_kidozData.m_showOrder));
+                            m_interstitialManager.Add(new KidozInterstitial(m_kidozData.m_showOrder));
                             
                         }
 
                         if (m_interstitialAdmob.m_shouldLoad)
                         {
-                            inter.Add(new AdMobInterstitial(m_interstitialAdmob));
+                            m_interstitialManager.Add(new AdMobInterstitial(m_interstitialAdmob));
                         }
 
                         if (m_interstitialFacebook.m_shouldLoad)
                         {
-                            inter.Add(new FBAdsInterstitial(m_interstitialFacebook, inter));
+                            m_interstitialManager.Add(new FBAdsInterstitial(m_interstitialFacebook, m_interstitialManager));
                         }
 
                         if (m_interstitialAppLovin.m_shouldLoad)
                         {
-                            inter.Add(new AppLovinInterstitial(m_interstitialAppLovin));
+                            m_interstitialManager.Add(new AppLovinInterstitial(m_interstitialAppLovin));
                         }
 
                         if (m_unityData.m_shouldLoad)
                         {
-                            inter.Add(new UnityAdInterstitial(m_unityData));
+                            m_interstitialManager.Add(new UnityAdInterstitial(m_unityData));
                         }
                     }
                 }
