@@ -73,7 +73,7 @@ namespace Dravatia.Pretend
 
             // Logs the full path of each active object, such as Canvas/MainScreen/Logo, in the
             // same form the paths above use.
-            Object[] objs = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+            GameObject[] objs = FindObjectsOfType(typeof(GameObject)) as GameObject[];
             foreach(GameObject obj in objs)
             {
                 Debug.LogError("菜单子对象：" + GetGameObjectPath(obj.transform));
