@@ -15,7 +15,7 @@ using Xunit;
 namespace Dravatia.Pretend.Tests
 {
     // One class: the log and the stand-ins' statics are shared.
-    public class JobTests
+    public class MenuSceneTests
     {
         StringWriter m_log = new StringWriter();
         string m_dataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
